@@ -92,7 +92,7 @@ public class FlashLight : MonoBehaviour
 		// With the defaults, the light must have been empty for more than 20 seconds before a grip
 		// refills it.
 		if (AllowBatteryChange == true && OutOfBattery>TimeToChangeBattery) {
-			Battery = MaxBattery;
+			ReplaceBattery ();
 			OutOfBattery=0;
 		}
 	}

@@ -136,9 +136,11 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T> ()
 		{
-			for (Transform level = transform; level != null; level = level.parent)
-				if (level.GetComponent<T> () != null)
-					return level.GetComponent<T> ();
+			for (Transform level = transform; level != null; level = level.parent) {
+				T found = level.GetComponent<T> ();
+				if (found != null)
+					return found;
+			}
 			return default(T);
 		}
 
@@ -202,12 +204,11 @@ namespace UnityEngine
 					behaviour.started = true;
 					Call (behaviour, "Start");
 				}
-			foreach (string phase in new[] { "FixedUpdate", "Update", null })
-				foreach (Behaviour behaviour in behaviours.Where (b => b.started))
-					if (Live (behaviour) && phase == null)
-						behaviour.Step ();
-					else if (Live (behaviour))
-						Call (behaviour, phase);
+			foreach (string phase in new[] { "FixedUpdate", "Update" })
+				foreach (Behaviour behaviour in behaviours.Where (b => b.started && Live (b)))
+					Call (behaviour, phase);
+			foreach (Behaviour behaviour in behaviours.Where (b => b.started && Live (b)))
+				behaviour.Step ();
 			foreach (var due in doomed.Where (d => d.time <= Time.time).ToList ()) {
 				doomed.Remove (due);
 				foreach (GameObject gone in due.obj.Tree ().ToList ()) {

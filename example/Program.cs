@@ -151,12 +151,22 @@ public class Game
 			"breathing " + Format (Breathing.GetComponent<AudioSource> ().volume),
 			"zombies " + Spawner.AliveZombies.Count
 		};
-		GameObject nearest = Spawner.AliveZombies.OrderBy (z => (z.transform.position - Health.transform.position).magnitude).FirstOrDefault ();
-		if (nearest != null) {
-			Vector3 body = nearest.transform.position + nearest.GetComponent<CapsuleCollider> ().center;
+		if (Spawner.AliveZombies.Count > 0) {
+			Vector3 body = Body (Nearest ());
 			state.Add ("nearest body at " + Format (body.x) + " " + Format (body.y) + " " + Format (body.z));
 		}
 		return string.Join (" | ", seen) + "\n" + string.Join (" | ", state);
+	}
+
+	public GameObject Nearest ()
+	{
+		return Spawner.AliveZombies.OrderBy (z => (z.transform.position - Health.transform.position).magnitude).First ();
+	}
+
+	// The middle of an enemy's body, where the gun is aimed to hit it.
+	public static Vector3 Body (GameObject enemy)
+	{
+		return enemy.transform.position + enemy.GetComponent<CapsuleCollider> ().center;
 	}
 
 	static string Format (float number)

@@ -21,14 +21,9 @@ public class GameTests
 	{
 		Game game = Started ();
 		game.Play ("wait 1");
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		Until (game, () => game.Health.dead);
 		return game;
-	}
-
-	static GameObject Nearest (Game game)
-	{
-		return game.Spawner.AliveZombies.OrderBy (z => z.transform.position.magnitude).First ();
 	}
 
 	static GameObject Succubus (Game game)
@@ -40,8 +35,7 @@ public class GameTests
 	static string Shoot (Game game, Func<Game, GameObject> target)
 	{
 		game.Play ("");
-		GameObject chosen = target (game);
-		Vector3 body = chosen.transform.position + chosen.GetComponent<CapsuleCollider> ().center;
+		Vector3 body = Game.Body (target (game));
 		game.Play (FormattableString.Invariant ($"aim {body.x} {body.y} {body.z}"));
 		return game.Play ("trigger");
 	}
@@ -81,17 +75,17 @@ public class GameTests
 			game.Play ("");
 		}
 		Assert.Equal (15, game.Spawner.AliveZombies.Count);
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		Assert.Equal (14, game.Spawner.AliveZombies.Count);
 		game.Play ("wait 0.1");
 		Assert.Equal (16, game.Spawner.AliveZombies.Count);
 		Func<string, bool> has = name => game.Spawner.AliveZombies.Any (z => z.name == name + "(Clone)");
 		Assert.False (has ("SuccubusA"));
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		Assert.True (has ("SuccubusA"));
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		Assert.False (has ("SuccubusB"));
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		Assert.True (has ("SuccubusB"));
 	}
 
@@ -116,14 +110,14 @@ public class GameTests
 		Game game = Started ();
 		game.Play ("wait 2");
 		List<GameObject> before = game.Spawner.AliveZombies.ToList ();
-		Assert.StartsWith ("Ammo: 11, Score: 100 |", Shoot (game, Nearest));
+		Assert.StartsWith ("Ammo: 11, Score: 100 |", Shoot (game, g => g.Nearest ()));
 		GameObject dead = before.Except (game.Spawner.AliveZombies).Single ();
 		Assert.False (dead.GetComponent<Collider> ().enabled);
 
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		game.Health.TakeDamage (30);
 		Assert.Contains ("| health 90 |", Shoot (game, Succubus));
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		Shoot (game, Succubus);
 		Assert.Equal (100, game.Health.health);
 
@@ -131,7 +125,7 @@ public class GameTests
 		for (int shot = 0; shot < 7; shot++)
 			game.Play ("trigger");
 		int alive = game.Spawner.AliveZombies.Count;
-		Assert.StartsWith ("Ammo: 0, Score: 500 |", Shoot (game, Nearest));
+		Assert.StartsWith ("Ammo: 0, Score: 500 |", Shoot (game, g => g.Nearest ()));
 		Assert.Equal (alive, game.Spawner.AliveZombies.Count);
 
 		game.Play ("wait 9");
@@ -145,7 +139,7 @@ public class GameTests
 	{
 		Game game = Started ();
 		game.Play ("wait 1");
-		Shoot (game, Nearest);
+		Shoot (game, g => g.Nearest ());
 		game.Play ("aim 0 100 0");
 		Assert.StartsWith ("Ammo: 10, Score: 100 |", game.Play ("trigger"));
 		Assert.StartsWith ("Ammo: 12, Score: 100 |", game.Play ("grip"));

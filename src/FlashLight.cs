@@ -102,5 +102,6 @@ public class FlashLight : MonoBehaviour
 			SpotLight.enabled = false;
 		Battery = MaxBattery;
 		lastBattery = (int)MaxBattery;
+		OutOfBattery=0;
 	}
 }

@@ -88,6 +88,12 @@ namespace UnityEngine
 			return all.FirstOrDefault (g => g.tag == tag && g.activeInHierarchy);
 		}
 
+		// The components of every object that is active in the scene.
+		internal static IEnumerable<Component> ActiveComponents ()
+		{
+			return all.Where (g => g.activeInHierarchy).SelectMany (g => g.components);
+		}
+
 		internal IEnumerable<GameObject> Tree ()
 		{
 			return new[] { this }.Concat (transform.children.SelectMany (child => child.gameObject.Tree ()));
@@ -198,7 +204,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			List<Behaviour> behaviours = GameObject.all.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<Behaviour> ().ToList ();
+			List<Behaviour> behaviours = GameObject.ActiveComponents ().OfType<Behaviour> ().ToList ();
 			foreach (Behaviour behaviour in behaviours)
 				if (Live (behaviour) && !behaviour.started) {
 					behaviour.started = true;
@@ -503,7 +509,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit ();
 			Vector3 ray = direction.normalized;
 			float nearest = maxDistance;
-			foreach (CapsuleCollider body in GameObject.all.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<CapsuleCollider> ()) {
+			foreach (CapsuleCollider body in GameObject.ActiveComponents ().OfType<CapsuleCollider> ()) {
 				Vector3 toCenter = body.transform.position + body.center - origin;
 				float along = Vector3.Dot (toCenter, ray);
 				float apart = Vector3.Dot (toCenter, toCenter) - along * along;

@@ -30,10 +30,10 @@ public class Spawner : MonoBehaviour
 	void Start ()
 	{
 		// add all spawns to the spawn list
-		List<Transform> children = new List<Transform> (base.gameObject.GetComponentsInChildren<Transform> ());
+		List<Transform> children = new List<Transform> (gameObject.GetComponentsInChildren<Transform> ());
 		// GetComponentsInChildren includes the spawner itself. It is removed so the spawner's own
 		// position is never a spawn point.
-		children.Remove(base.transform);
+		children.Remove(transform);
 		ZombieSpawn = children.ToArray (); 
 
 		//Init list of zombies
